@@ -52,8 +52,6 @@ public class KeycardGrabber : MonoBehaviour
             if (toTake.Contains(pkey))
             {
                 toTake.Remove(pkey);
-                // Leaving with any one card empties the whole list, not just that card.
-                toTake.Clear();
                 UpdateUI();
             }
         }

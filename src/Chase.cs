@@ -1,0 +1,12 @@
+/// <summary>
+/// Guard state that runs at the player's position every frame.
+/// </summary>
+public class Chase : EnemyMoveType
+{
+    public override void Update()
+    {
+        base.Update();
+
+        enemyController.movement.MoveTo(PlayerMoveController.Instance.transform.position);
+    }
+}
