@@ -17,7 +17,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => base.Equals(other);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         /// <summary>Takes effect at the end of the frame, or t seconds of scaled time later.</summary>
         public static void Destroy(Object obj, float t = 0) => Engine.destroys.Add((obj, Time.time + t));

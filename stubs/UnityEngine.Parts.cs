@@ -35,9 +35,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool isPlaying;
 
-        public void Play() => isPlaying = true;
+        public void Play() { }
     }
 
     public class Sprite : Object { }
@@ -93,7 +92,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerClick }
+    public enum EventTriggerType { PointerEnter }
 
     public class BaseEventData { }
 
