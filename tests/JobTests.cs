@@ -326,6 +326,6 @@ public class JobTests
         Engine.Run(1);
         Vector3 orbit = GameObject.Find("Orbiter").transform.position;
         Near(3, orbit.magnitude, 0.01f);
-        Near(-3 * Mathf.Abs((float)System.Math.Sin(20 * Mathf.Deg2Rad)), orbit.z, 0.05f);
+        Near(-3 * (float)System.Math.Sin(20 * Mathf.Deg2Rad), orbit.z, 0.05f);
     }
 }

@@ -124,7 +124,7 @@ public class RuleTests
         Assert.True(walker.transform.position.z > 4.5f);
 
         EnemyController circler = Guard("Guard2");
-        float c = 1 + Mathf.Abs((float)System.Math.Sqrt(0.5));
+        float c = 1 + (float)System.Math.Sqrt(0.5);
         Vector3[] corners = { new Vector3(-10 - c, 0, 10 - c), new Vector3(-10 + c, 0, 10 - c), new Vector3(-10 + c, 0, 10 + c), new Vector3(-10 - c, 0, 10 + c) };
         float[] closest = { 99, 99, 99, 99 };
         for (int i = 0; i < 250; i++)
