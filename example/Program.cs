@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -40,7 +39,7 @@ public static class Program
         {
             if (words[0] == "show") Show(output);
             else if (words[0] == "release" && words.Length == 1) Input.ReleaseAll();
-            else Act(words[0], words.Length > 1 ? words[1] : throw new ArgumentException(words[0] + " needs an argument"), words.Skip(1));
+            else Act(words[0], words.Skip(1).ToArray());
         }
         catch (Exception e)
         {
@@ -49,8 +48,11 @@ public static class Program
         return true;
     }
 
-    static void Act(string command, string arg, IEnumerable<string> args)
+    static void Act(string command, string[] args)
     {
+        if (!new[] { "hold", "release", "press", "wait", "hover", "click", "load" }.Contains(command))
+            throw new ArgumentException("unknown command " + command);
+        string arg = args.Length > 0 ? args[0] : throw new ArgumentException(command + " needs an argument");
         switch (command)
         {
             case "hold":
@@ -79,8 +81,6 @@ public static class Program
                 LevelManager.currentLevel = Scenes.Levels.FirstOrDefault(l => l.sceneName == arg) ?? LevelManager.currentLevel;
                 SceneManager.LoadScene(arg);
                 break;
-            default:
-                throw new ArgumentException("unknown command " + command);
         }
         // A pointer event or a load takes a frame, as on screen.
         if (command == "hover" || command == "click" || command == "load") Engine.Step();
