@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum QueryTriggerInteraction { Ignore }
 
     public struct RaycastHit
     {
@@ -50,12 +50,6 @@ namespace UnityEngine
     {
         public Vector3 size = Vector3.one;
         internal override Vector3 Size => size;
-    }
-
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-        internal override Vector3 Size => Vector3.one * radius * 2;
     }
 
     public class CapsuleCollider : Collider
