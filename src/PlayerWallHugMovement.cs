@@ -79,6 +79,7 @@ public class PlayerWallHugMovement : PlayerMoveType
         // direction stays unambiguous.
         if (flh != 0 && flv != 0)
         {
+            SetCamo(false);
             return;
         }
 

@@ -75,6 +75,12 @@ public class JobTests
         Key(KeyCode.Space);
         Engine.Step();
         Assert.True(guard.IsChasing);
+
+        // Energy recharges in free movement, diagonal walking too.
+        Move(-1, -1);
+        Engine.Run(1);
+        Assert.Equal("PlayerFreeMovement", State(p));
+        Assert.Equal(1, p.wallHug.energyBar.fillAmount);
     }
 
     [Fact]
